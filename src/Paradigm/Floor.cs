@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Paradigm
+{
+    public class Floor : MonoBehaviour
+    {
+
+        void Start()
+        {
+                
+
+        }
+
+        void Update()
+        {
+
+        }
+    }
+}

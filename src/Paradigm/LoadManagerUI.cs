@@ -1,0 +1,10 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+namespace Paradigm
+{
+    public class LoadManagerUI : CoreAppManagerUI
+    {
+     
+    }
+}
