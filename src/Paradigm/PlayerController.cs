@@ -163,7 +163,7 @@ namespace Paradigm
             skillParent.eulerAngles = skillRotatinStatic;
             // Камера и всё на уровне 
             CameraControl();
-            if(CoreAppControl.Instance.GameManager.typeStateGame == GameManager.TStateGame.GamePlay)
+            if(CoreAppControl.Instance.GameManager.typeStateGame == GameManager.TStateGame.Play)
             { 
                 // During Running or Portal the coroutines set velocity directly. Movement,
                 // visibility and the physics blending are skipped here so they don't fight those
@@ -247,7 +247,7 @@ namespace Paradigm
         private void CameraControl()
         {
             
-            if (CoreAppControl.Instance.GameManager.typeStateGame == GameManager.TStateGame.GamePlay)
+            if (CoreAppControl.Instance.GameManager.typeStateGame == GameManager.TStateGame.Play)
             {
                 if (coreCamera)
                 {
@@ -386,7 +386,7 @@ namespace Paradigm
         {
             // Press input is ignored outside gameplay, during a switch, and while Running or
             // Portal drives the player. Hold and release don't check the skill.
-            if (CoreAppControl.Instance.GameManager.typeStateGame != GameManager.TStateGame.GamePlay ||
+            if (CoreAppControl.Instance.GameManager.typeStateGame != GameManager.TStateGame.Play ||
                 switchState ||
                 typeSkill == TSkill.Portal ||
                 typeSkill == TSkill.Running)
@@ -421,7 +421,7 @@ namespace Paradigm
         }
         private void DelaytGamePlay()
         {
-            if (CoreAppControl.Instance.GameManager.typeStateGame != GameManager.TStateGame.GamePlay ||
+            if (CoreAppControl.Instance.GameManager.typeStateGame != GameManager.TStateGame.Play ||
                 switchState )
             {
                 return;
@@ -439,7 +439,7 @@ namespace Paradigm
         }
         private void EndGamePlay()
         {
-            if (CoreAppControl.Instance.GameManager.typeStateGame != GameManager.TStateGame.GamePlay ||
+            if (CoreAppControl.Instance.GameManager.typeStateGame != GameManager.TStateGame.Play ||
                 switchState )
             {
                 return;

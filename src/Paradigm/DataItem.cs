@@ -1,0 +1,9 @@
+namespace Paradigm
+{
+    [System.Serializable]
+    public class DataItem
+    {
+        public int id;
+        public bool buy;
+    }
+}
