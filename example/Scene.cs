@@ -96,8 +96,8 @@ namespace Paradigm.Example
         static CoreSound BuildSound(GameObject app)
         {
             CoreSound sound = app.AddComponent<CoreSound>();
-            sound.sourceSounds = Node("Sounds", app.transform).AddComponent<AudioSource>();
-            sound.sourceMusics = Node("Music", app.transform).AddComponent<AudioSource>();
+            sound.sourceSounds = Node("SoundSource", app.transform).AddComponent<AudioSource>();
+            sound.sourceMusics = Node("MusicSource", app.transform).AddComponent<AudioSource>();
             sound.sourceMusics.loop = true;
             sound.sourceMusics.clip = new AudioClip { name = "Music" };
             foreach (CoreSound.TTypeSound type in Enum.GetValues(typeof(CoreSound.TTypeSound)))

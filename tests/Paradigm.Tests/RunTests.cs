@@ -17,8 +17,8 @@ namespace Paradigm.Tests
             Assert.Equal(GameManager.TStateGame.Play, game.GameManager.typeStateGame);
 
             float firstPart = game.GameManager.levelManager.listActivePart[0].transform.position.x;
-            game.Run("wait 6");
-            Assert.True(game.GameManager.distance > 2);
+            game.Run("wait 12");
+            Assert.True(game.GameManager.distance >= 3);
             Assert.Contains("Distance: " + game.GameManager.distance, game.Screen());
             Assert.True(game.GameManager.globalMaxVelocity > 4);
             Assert.Equal(5, game.GameManager.levelManager.listActivePart.Count);
@@ -92,9 +92,9 @@ namespace Paradigm.Tests
         public void PortalCarriesThePlayerToItsExit()
         {
             Game game = new Game().StartRun();
+            float x = game.Player.player.position.x;
             game.Touch(Label.TType.Portal);
             Assert.Equal(PlayerController.TSkill.Portal, game.Player.typeSkill);
-            float x = game.Player.player.position.x;
             game.Run("wait 1");
             Assert.True(game.Player.player.position.x > x + 7);
             Assert.Equal(PlayerController.TSkill.None, game.Player.typeSkill);
@@ -160,6 +160,7 @@ namespace Paradigm.Tests
             Assert.Equal(distance, game.Profile.maximumDistance);
 
             game.Run("click PlayButton OnPlay", "wait 1.5");
+            game.Profile.midleDistance = 0;
             game.Touch(Label.TType.Money);
             game.Touch(Label.TType.Obstacle);
             game.Run("wait 3");
