@@ -174,6 +174,7 @@ namespace Paradigm.Example
 
             GameObject hook = Node("Hook", root.transform, typeof(DistanceJoint2D), typeof(LineRenderer));
             swap.hookTransform = hook.transform;
+            hook.GetComponent<DistanceJoint2D>().connectedBody = rigidbody;
             swap.Ground = 1 << LayerGround;
             swap.lerp = 0.3f;
         }

@@ -65,11 +65,37 @@ namespace UnityEngine
         public Rigidbody2D connectedBody;
     }
 
+    /// <summary>
+    /// A rope: while enabled it keeps the connected body within distance of this object, taken
+    /// at the moment it was switched on when autoConfigureDistance is set.
+    /// </summary>
     public class DistanceJoint2D : Joint2D
     {
         public float distance = 1f;
         public bool autoConfigureDistance = true;
-        public bool maxDistanceOnly;
+        bool configured;
+
+        internal void Constrain()
+        {
+            if (!enabled || !connectedBody || !connectedBody.simulated)
+            {
+                configured = false;
+                return;
+            }
+            Vector2 offset = connectedBody.position - (Vector2)transform.position;
+            float length = offset.magnitude;
+            if (!configured && autoConfigureDistance)
+            {
+                distance = length;
+            }
+            configured = true;
+            if (length > distance)
+            {
+                Vector2 normal = offset / length;
+                connectedBody.position = (Vector2)transform.position + normal * distance;
+                connectedBody.velocity -= normal * Mathf.Max(0, Vector2.Dot(connectedBody.velocity, normal));
+            }
+        }
     }
 
     public struct ContactPoint2D
@@ -189,6 +215,10 @@ namespace UnityEngine
                     rb.go.transformRef.position = new Vector3(p.x + rb.velocity.x * dt, p.y + rb.velocity.y * dt, p.z);
                 }
                 rb.force = Vector2.zero;
+            }
+            foreach (DistanceJoint2D joint in EngineLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<DistanceJoint2D>()).ToArray())
+            {
+                joint.Constrain();
             }
             List<Shape> shapes = Shapes();
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
