@@ -244,7 +244,7 @@ namespace Paradigm.Example
                 List<GameObject> named = Named(Name(node.gameObject)).ToList();
                 string handle = Name(node.gameObject) + (named.Count > 1 ? "#" + (named.IndexOf(node.gameObject) + 1) : "");
                 IEnumerable<string> texts = node.GetComponentsInChildren<TextMeshProUGUI>().Where(t => t.enabled && t.text != "").Select(t => t.text);
-                text.AppendLine("  [" + handle + "] " + (button.interactable ? "on" : "off") + " " + string.Join(" ", texts));
+                text.AppendLine(string.Join(" ", texts.Prepend("  [" + handle + "] " + (button.interactable ? "on" : "off"))));
                 return;
             }
             if (label && label.enabled && label.text != "")

@@ -21,9 +21,6 @@ namespace Paradigm.Example
 
         public static void Build()
         {
-            LayerMask.SetLayerName(LayerGround, "Ground");
-            LayerMask.SetLayerName(LayerDecal, "Decal");
-            LayerMask.SetLayerName(LayerPlayer, "Player");
             Physics2D.IgnoreLayerCollision(LayerDecal, LayerDecal, true);
             Physics2D.IgnoreLayerCollision(LayerDecal, LayerPlayer, true);
 
@@ -385,7 +382,7 @@ namespace Paradigm.Example
                 GameSkillUI gauge = Node(skill + "Gauge", gameplay.transform).AddComponent<GameSkillUI>();
                 gameplay.listSkills.Add(gauge);
                 gauge.typeSkill = skill;
-                gauge.txtValue = Text("Value", gauge.transform, "");
+                gauge.txtValue = Text(skill + "Value", gauge.transform, "");
                 gauge.fillAmount = Node("Fill", gauge.transform).AddComponent<Image>();
             }
             PromotionUI promotion = Node("Promotion", gameplay.transform).AddComponent<PromotionUI>();

@@ -8,15 +8,19 @@ using System.Text.Json.Serialization;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute(string header) : Attribute
+    public class HeaderAttribute : Attribute
     {
-        public readonly string header = header;
+        public HeaderAttribute(string header)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute(float min, float max) : Attribute
+    public class RangeAttribute : Attribute
     {
-        public readonly float min = min, max = max;
+        public RangeAttribute(float min, float max)
+        {
+        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -27,24 +31,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute(int minLines = 3, int maxLines = 3) : Attribute
-    {
-        public readonly int minLines = minLines, maxLines = maxLines;
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute(string tooltip) : Attribute
-    {
-        public readonly string tooltip = tooltip;
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent(Type requiredComponent) : Attribute
-    {
-        public Type m_Type0 = requiredComponent;
     }
 
     public class MissingReferenceException(string message) : Exception(message)
@@ -63,37 +49,30 @@ namespace UnityEngine
     {
         internal static double now;
 
-        public static float time => (float)now;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
 
         internal static void Reset()
         {
-            (now, deltaTime, unscaledDeltaTime, fixedDeltaTime, frameCount, timeScale) = (0, 0f, 0f, 0.02f, 0, 1f);
+            (now, deltaTime, fixedDeltaTime, frameCount) = (0, 0f, 0.02f, 0);
         }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        G = 103,
+        H = 104,
+        U = 117,
+        Y = 121,
         Home = 278,
-        Menu = 319,
-        Mouse0 = 323
+        Menu = 319
     }
 
     public static class Input
     {
-        static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), released = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly bool[] held = new bool[3], pendingDown = new bool[3], pendingUp = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
 
         /// <summary>Stand-in only (host): the key goes down during the next frame and up during the one after.</summary>
@@ -109,9 +88,7 @@ namespace UnityEngine
             Input.held[button] = held;
         }
 
-        public static bool GetKeyDown(KeyCode key) => down.Contains(key) || (key == KeyCode.Mouse0 && mouseDown[0]);
-        public static bool GetKey(KeyCode key) => down.Contains(key) || (key == KeyCode.Mouse0 && held[0]);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key) || (key == KeyCode.Mouse0 && mouseUp[0]);
+        public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && mouseDown[button];
         public static bool GetMouseButton(int button) => button >= 0 && button < 3 && held[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && mouseUp[button];
@@ -119,7 +96,6 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             (down, pending) = (pending, down);
-            (up, released) = (released, up);
             Array.Copy(pendingDown, mouseDown, 3);
             Array.Copy(pendingUp, mouseUp, 3);
             Array.Clear(pendingDown);
@@ -128,16 +104,14 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            released.UnionWith(down);
             down.Clear();
-            up.Clear();
             Array.Clear(mouseDown);
             Array.Clear(mouseUp);
         }
 
         internal static void Reset()
         {
-            foreach (HashSet<KeyCode> set in new[] { pending, down, released, up })
+            foreach (HashSet<KeyCode> set in new[] { pending, down })
             {
                 set.Clear();
             }
@@ -150,7 +124,7 @@ namespace UnityEngine
 
     public enum NetworkReachability
     {
-        NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork
+        NotReachable, ReachableViaLocalAreaNetwork
     }
 
     public static class Application
@@ -159,7 +133,6 @@ namespace UnityEngine
         public static bool quitRequested;
 
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying => true;
 
         public static void Quit()
         {
@@ -173,7 +146,6 @@ namespace UnityEngine
         internal sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -184,7 +156,6 @@ namespace UnityEngine
         /// <summary>Stand-in only: the file the profile is kept in. Setting it reloads from that file on next use.</summary>
         public static string FilePath
         {
-            get => filePath;
             set
             {
                 filePath = value;
@@ -216,14 +187,10 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out string v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
 
         public static void SetInt(string key, int value) => Set(key, () => Data.Ints[key] = value);
-        public static void SetFloat(string key, float value) => Set(key, () => Data.Floats[key] = value);
         public static void SetString(string key, string value) => Set(key, () => Data.Strings[key] = value ?? "");
-        public static void DeleteKey(string key) => Set(key, null);
 
         public static void DeleteAll()
         {
@@ -248,9 +215,8 @@ namespace UnityEngine
         static void Set(string key, Action store)
         {
             Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
             Data.Strings.Remove(key);
-            store?.Invoke();
+            store();
             Save();
         }
     }

@@ -7,20 +7,16 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds(float seconds) : YieldInstruction
+    public sealed class WaitForSeconds(float seconds)
     {
         internal readonly float seconds = seconds;
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal enum Wait
         {
@@ -97,7 +93,7 @@ namespace UnityEngine
             }
             Input.BeginFrame();
             inFrame = true;
-            Time.deltaTime = Time.unscaledDeltaTime = deltaTime;
+            Time.deltaTime = deltaTime;
             Time.now += deltaTime;
             Time.frameCount++;
             for (bool any = true; any;)
@@ -441,7 +437,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { activeFlag = source.activeFlag, layer = source.layer, tag = source.tag };
+            var go = new GameObject(source.name) { activeFlag = source.activeFlag, layer = source.layer };
             Transform t = go.transformRef, s = source.transformRef;
             (t.lpos, t.lrot, t.lscale) = (s.lpos, s.lrot, s.lscale);
             t.Attach(parent);

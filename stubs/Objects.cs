@@ -49,18 +49,11 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 
         public static void Destroy(Object obj, float t = 0f) => EngineLoop.ScheduleDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
 
         public static T Instantiate<T>(T original) where T : Object => EngineLoop.Clone(original, null, true, false, default, default);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => EngineLoop.Clone(original, null, false, true, position, rotation);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineLoop.Clone(original, parent, false, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => EngineLoop.Clone(original, parent, worldPositionStays, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => EngineLoop.Clone(original, null, false, true, position, rotation);
         public static T FindObjectOfType<T>() where T : class => EngineLoop.Find<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : class => EngineLoop.Find<T>().ToArray();
     }
 
     public sealed class GameObject : Object
@@ -70,7 +63,6 @@ namespace UnityEngine
         internal bool activeFlag = true;
         internal bool dying;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject(string name = "New Game Object", params Type[] components)
         {
@@ -128,11 +120,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => Checked(components).OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => Checked(components).Find(type.IsInstanceOfType);
         public T[] GetComponents<T>() => Checked(components).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Checked(this).Tree(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
-        public T GetComponentInParent<T>() => Checked(transformRef).Ancestors().SelectMany(t => t.go.components.OfType<T>()).FirstOrDefault();
 
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
@@ -163,19 +152,9 @@ namespace UnityEngine
             set => gameObject.name = value;
         }
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
-        public bool CompareTag(string tag) => gameObject.tag == tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -195,8 +174,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => !destroyed && m_Enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -207,13 +184,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, co => routine != null && ReferenceEquals(co.root, routine));
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutines(this, co => ReferenceEquals(co, routine));
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, co => true);
         public static void print(object message) => Debug.Log(message);
-    }
-
-    public enum Space
-    {
-        World, Self
     }
 
     public class Transform : Component
@@ -228,11 +199,7 @@ namespace UnityEngine
         {
         }
 
-        public Transform parent
-        {
-            get => Checked(parentT);
-            set => SetParent(value, true);
-        }
+        public Transform parent => Checked(parentT);
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -308,33 +275,18 @@ namespace UnityEngine
 
         public Vector3 eulerAngles
         {
-            get => rotation.eulerAngles;
             set => rotation = Quaternion.Euler(value);
         }
 
         public Vector3 localEulerAngles
         {
-            get => localRotation.eulerAngles;
             set => localRotation = Quaternion.Euler(value);
         }
 
         public Vector3 lossyScale => Checked(parentT == null ? lscale : Vector3.Scale(parentT.lossyScale, lscale));
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
         public int childCount => Checked(children).Count;
-        public Transform root => Checked(this).Ancestors().Last();
         public Transform GetChild(int index) => Checked(children)[index];
-
-        public Transform Find(string n)
-        {
-            Transform t = Checked(this);
-            foreach (string part in n.Split('/'))
-            {
-                t = t?.children.Find(c => c.go.name == part);
-            }
-            return t;
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -348,21 +300,14 @@ namespace UnityEngine
             return new Vector3(Div(v.x, lscale.x), Div(v.y, lscale.y), Div(v.z, lscale.z));
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        public void Rotate(Vector3 eulers)
         {
-            if (relativeTo == Space.Self)
-            {
-                localRotation = lrot * Quaternion.Euler(eulers);
-            }
-            else
-            {
-                rotation = Quaternion.Euler(eulers) * rotation;
-            }
+            localRotation = lrot * Quaternion.Euler(eulers);
         }
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
+        public void Translate(Vector3 translation)
         {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+            position += rotation * translation;
         }
     }
 }

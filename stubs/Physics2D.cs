@@ -13,12 +13,10 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float mass = 1f;
         public float drag;
         public float gravityScale = 1f;
         public bool simulated = true;
-        public bool isKinematic;
         internal Vector2 force;
 
         public Vector2 position
@@ -38,16 +36,11 @@ namespace UnityEngine
                 this.force += force;
             }
         }
-
-        public void MovePosition(Vector2 position) => this.position = position;
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-
-        public Rigidbody2D attachedRigidbody => Physics2D.BodyOf(Checked(this));
     }
 
     public class CircleCollider2D : Collider2D
@@ -67,12 +60,11 @@ namespace UnityEngine
 
     /// <summary>
     /// A rope: while enabled it keeps the connected body within distance of this object, taken
-    /// at the moment it was switched on when autoConfigureDistance is set.
+    /// at the moment it was switched on.
     /// </summary>
     public class DistanceJoint2D : Joint2D
     {
         public float distance = 1f;
-        public bool autoConfigureDistance = true;
         bool configured;
 
         internal void Constrain()
@@ -84,7 +76,7 @@ namespace UnityEngine
             }
             Vector2 offset = connectedBody.position - (Vector2)transform.position;
             float length = offset.magnitude;
-            if (!configured && autoConfigureDistance)
+            if (!configured)
             {
                 distance = length;
             }
@@ -101,57 +93,28 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point;
-        public Vector2 normal;
-        public Collider2D collider;
-        public Collider2D otherCollider;
     }
 
     public class Collision2D
     {
         public Collider2D collider;
-        public Collider2D otherCollider;
-        public Rigidbody2D rigidbody;
-        public Vector2 relativeVelocity;
         public ContactPoint2D[] contacts = new ContactPoint2D[0];
-
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider;
         public Vector2 point;
-        public Vector2 normal;
         public float distance;
-
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public struct LayerMask
     {
-        static readonly string[] names = new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }.Concat(new string[26]).ToArray();
-
         [SerializeField]
         int m_Mask;
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
-
-        /// <summary>Stand-in only (host): names a layer (0..31) for NameToLayer and GetMask.</summary>
-        public static void SetLayerName(int layer, string name) => names[layer] = name;
-
-        public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName);
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (mask, l) => mask | (1 << l));
     }
 
     public static class Physics2D
@@ -188,7 +151,7 @@ namespace UnityEngine
                 }
                 Transform t = c.go.transformRef;
                 Vector3 s = t.lossyScale;
-                var shape = new Shape { collider = c, body = rb, center = t.TransformPoint(c.offset), circle = c is CircleCollider2D };
+                var shape = new Shape { collider = c, body = rb, center = t.position, circle = c is CircleCollider2D };
                 if (c is CircleCollider2D circle)
                 {
                     shape.radius = circle.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
@@ -207,7 +170,7 @@ namespace UnityEngine
         {
             foreach (Rigidbody2D rb in EngineLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody2D>()).ToArray())
             {
-                if (rb.simulated && !rb.isKinematic)
+                if (rb.simulated)
                 {
                     rb.velocity += gravity * rb.gravityScale * dt + rb.force / rb.mass * dt;
                     rb.velocity *= 1f / (1f + rb.drag * dt);
@@ -270,19 +233,16 @@ namespace UnityEngine
             {
                 return;
             }
-            Rigidbody2D ownBody = BodyOf(own), otherBody = BodyOf(other);
+            Rigidbody2D ownBody = BodyOf(own);
             object arg = other;
             if (!trigger)
             {
-                var collision = new Collision2D { collider = other, otherCollider = own, rigidbody = otherBody };
-                collision.relativeVelocity = (otherBody != null ? otherBody.velocity : Vector2.zero) - (ownBody != null ? ownBody.velocity : Vector2.zero);
+                var collision = new Collision2D { collider = other };
                 if (ownShape != null)
                 {
                     Vector2 point = Closest(otherShape, ownShape.center);
                     point = point == ownShape.center ? (ownShape.center + otherShape.center) / 2f : point;
-                    Vector2 normal = (ownShape.center - point).normalized;
-                    normal = normal == Vector2.zero ? (ownShape.center - otherShape.center).normalized : normal;
-                    collision.contacts = new[] { new ContactPoint2D { point = point, normal = normal == Vector2.zero ? Vector2.up : normal, collider = other, otherCollider = own } };
+                    collision.contacts = new[] { new ContactPoint2D { point = point } };
                 }
                 arg = collision;
             }
@@ -324,24 +284,22 @@ namespace UnityEngine
             Vector2 d = direction.normalized;
             foreach (Shape s in d == Vector2.zero ? new List<Shape>() : Shapes())
             {
-                if ((layerMask & (1 << s.collider.go.layer)) != 0 && Cast(s, origin, d, out float t, out Vector2 normal) && t <= distance && (best.collider is null || t < best.distance))
+                if ((layerMask & (1 << s.collider.go.layer)) != 0 && Cast(s, origin, d, out float t) && t <= distance && (best.collider is null || t < best.distance))
                 {
-                    best = new RaycastHit2D { collider = s.collider, point = origin + d * t, normal = normal, distance = t };
+                    best = new RaycastHit2D { collider = s.collider, point = origin + d * t, distance = t };
                 }
             }
             return best;
         }
 
-        static bool Cast(Shape s, Vector2 o, Vector2 d, out float t, out Vector2 normal)
+        static bool Cast(Shape s, Vector2 o, Vector2 d, out float t)
         {
             t = 0f;
-            normal = -d;
             if (s.circle)
             {
                 Vector2 m = o - s.center;
                 float b = Vector2.Dot(m, d), c = m.sqrMagnitude - s.radius * s.radius, disc = b * b - c;
                 t = c <= 0f ? 0f : -b - (float)Math.Sqrt(Math.Max(disc, 0f));
-                normal = c <= 0f ? -d : (o + d * t - s.center).normalized;
                 return c <= 0f || (disc >= 0f && t >= 0f);
             }
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
@@ -360,13 +318,12 @@ namespace UnityEngine
                 if (Math.Min(t1, t2) > tMin)
                 {
                     tMin = Math.Min(t1, t2);
-                    normal = axis == 0 ? new Vector2(-Math.Sign(da), 0f) : new Vector2(0f, -Math.Sign(da));
                 }
                 tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
             if (tMin <= 0f && tMax >= 0f)
             {
-                (t, normal) = (0f, -d);
+                t = 0f;
                 return true;
             }
             t = tMin;

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): an unpaid store that declines every purchase. Not the real package.
+// Stand-in for Unity IAP (UnityEngine.Purchasing): an unpaid store: no purchase goes through unless a test approves it. Not the real package.
 using System;
 using System.Collections.Generic;
 
@@ -6,22 +6,12 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable, NonConsumable, Subscription
+        Consumable, NonConsumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete, Pending
-    }
-
-    public enum InitializationFailureReason
-    {
-        PurchasingUnavailable, NoProductsAvailable, AppNotKnown
-    }
-
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        Complete
     }
 
     public interface IPurchasingModule
@@ -35,17 +25,12 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }
 
     public class StandardPurchasingModule : IPurchasingModule
@@ -53,20 +38,16 @@ namespace UnityEngine.Purchasing
         public static StandardPurchasingModule Instance() => new StandardPurchasingModule();
     }
 
-    public class ProductDefinition(string id, string storeSpecificId, ProductType type)
+    public class ProductDefinition(string id, ProductType type)
     {
         public string id { get; } = id;
-        public string storeSpecificId { get; } = storeSpecificId;
         public ProductType type { get; } = type;
     }
 
     public class Product
     {
         public ProductDefinition definition { get; }
-        public bool availableToPurchase { get; internal set; } = true;
         public bool hasReceipt { get; internal set; }
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
 
         internal Product(ProductDefinition definition)
         {
@@ -76,8 +57,6 @@ namespace UnityEngine.Purchasing
         internal void ClearReceipt()
         {
             hasReceipt = false;
-            receipt = null;
-            transactionID = null;
         }
     }
 
@@ -102,7 +81,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             products.RemoveAll(p => p.id == id);
-            products.Add(new ProductDefinition(id, id, type));
+            products.Add(new ProductDefinition(id, type));
             return this;
         }
     }
@@ -113,24 +92,6 @@ namespace UnityEngine.Purchasing
         {
             public IStoreListener listener;
             public ProductCollection products { get; set; }
-
-            public void InitiatePurchase(Product product)
-            {
-                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                InitiatePurchase(products.WithID(productId) ?? new Product(new ProductDefinition(productId, productId, ProductType.Consumable)) { availableToPurchase = false });
-            }
-
-            public void ConfirmPendingPurchase(Product product)
-            {
-                if (product != null && product.definition.type == ProductType.Consumable)
-                {
-                    product.ClearReceipt();
-                }
-            }
         }
 
         static Store store;
@@ -155,8 +116,6 @@ namespace UnityEngine.Purchasing
                 return;
             }
             product.hasReceipt = true;
-            product.transactionID = Guid.NewGuid().ToString("N");
-            product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"" + productId + "\"}";
             PurchaseProcessingResult result = store.listener.ProcessPurchase(new PurchaseEventArgs(product));
             if (result == PurchaseProcessingResult.Complete && product.definition.type == ProductType.Consumable)
             {

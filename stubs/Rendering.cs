@@ -8,14 +8,12 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class SpriteMask : Renderer
@@ -27,18 +25,8 @@ namespace UnityEngine
     {
         [SerializeField]
         Vector3[] m_Positions = new Vector3[2];
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, value);
-        }
 
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 
     public class Sprite : Object
@@ -49,33 +37,14 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Clear()
-        {
-        }
     }
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
-        public float fieldOfView = 60f;
-
-        public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.enabled && c.CompareTag("MainCamera"));
     }
 
     public class Canvas : Behaviour
     {
-    }
-
-    public class CanvasGroup : Component
-    {
-        public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class AudioClip : Object
@@ -87,8 +56,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
-        public bool mute;
 
         public bool isPlaying { get; private set; }
 
@@ -99,17 +66,14 @@ namespace UnityEngine
                 return;
             }
             isPlaying = true;
-            if (!mute)
-            {
-                Console.WriteLine((loop ? "[music] " : "[sound] ") + clip.name);
-            }
+            Console.WriteLine((loop ? "[music] " : "[sound] ") + clip.name);
         }
 
         public void Stop() => isPlaying = false;
 
         public void PlayOneShot(AudioClip clip)
         {
-            if (clip != null && !mute)
+            if (clip != null)
             {
                 Console.WriteLine("[sound] " + clip.name);
             }
@@ -129,32 +93,7 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { length = stateLength };
-    }
-}
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    [Serializable]
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
-        public void Invoke()
-        {
-            foreach (UnityAction call in listeners.ToArray())
-            {
-                call();
-            }
-        }
     }
 }
 
@@ -179,12 +118,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [Serializable]
-        public class ButtonClickedEvent : Events.UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
     public class GraphicRaycaster : Behaviour
@@ -221,10 +154,6 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text
-    {
-    }
-
-    public class TextMeshPro : TMP_Text
     {
     }
 }

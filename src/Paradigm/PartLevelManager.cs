@@ -13,11 +13,13 @@ namespace Paradigm
         [Header("Level")]
         public float tiltAngle;
         [Range(0f, 1f)]
-        public float chanceObstance = 0.4f;
+        public float chanceObstance = 0.3f;
         [Range(0f, 1f)]
-        public float chancePoint = 0.2f;
+        public float chancePoint = 0.4f;
         [Range(0f, 1f)]
         public float chanceRunning = 0.05f;
+
+        private int nextPoint;
 
         /// <summary>
         /// Index in listActivePart of the part the player is over.
@@ -50,7 +52,8 @@ namespace Paradigm
         }
 
         /// <summary>
-        /// Each slot gets an obstacle, a point, a Running bonus or money, by chance.
+        /// Each slot gets an obstacle, a point, a Running bonus or money, by chance; the points
+        /// take turns.
         /// </summary>
         void FillPart(PartLevel part)
         {
@@ -67,7 +70,7 @@ namespace Paradigm
                 }
                 else if (chance < chanceObstance + chancePoint)
                 {
-                    Spawn(dataBase.listPoints[Random.Range(0, dataBase.listPoints.Count)].gameObject, slot.transform);
+                    Spawn(dataBase.listPoints[nextPoint++ % dataBase.listPoints.Count].gameObject, slot.transform);
                 }
                 else if (chance < chanceObstance + chancePoint + chanceRunning)
                 {

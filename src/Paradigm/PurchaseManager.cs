@@ -54,11 +54,6 @@ namespace Paradigm
             storeController = controller;
         }
 
-        public void OnInitializeFailed(InitializationFailureReason error)
-        {
-            CoreUI.DebugLog("Store: " + error, DDebug.TColor.Error);
-        }
-
         public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
         {
             if (args.purchasedProduct.definition.type == ProductType.Consumable)
@@ -73,11 +68,6 @@ namespace Paradigm
                 OnPurchaseNonConsumable(args);
             }
             return PurchaseProcessingResult.Complete;
-        }
-
-        public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
-        {
-            CoreUI.DebugLog("Purchase " + product.definition.id + ": " + reason, DDebug.TColor.Warning);
         }
     }
 }
