@@ -189,6 +189,10 @@ namespace Paradigm.Example
                 wall.layer = LayerGround;
                 wall.transform.localPosition = new Vector3(10, y, 0);
                 wall.AddComponent<BoxCollider2D>().size = new Vector2(20, 2);
+                if (y < 0)
+                {
+                    wall.AddComponent<Floor>();
+                }
             }
             Vector3[] slots = { new Vector3(5, 3, 0), new Vector3(10, -3, 0), new Vector3(15, 0, 0) };
             for (int i = 0; i < slots.Length; i++)
@@ -372,7 +376,7 @@ namespace Paradigm.Example
         static CoreAppManagerUI BuildDialogs()
         {
             GameObject root = Node("DialogCanvas", null, typeof(Canvas));
-            CoreAppManagerUI dialogs = root.AddComponent<CoreAppManagerUI>();
+            CoreAppManagerUI dialogs = root.AddComponent<LoadManagerUI>();
             dialogs.raycaster = root.AddComponent<GraphicRaycaster>();
 
             GamePlayeUI gameplay = Dialog<GamePlayeUI>("Gameplay", dialogs, WindowControll.TTypeWindow.Gameplay, true);

@@ -23,6 +23,8 @@ namespace Paradigm.Tests
             Assert.True(game.GameManager.globalMaxVelocity > 4);
             Assert.Equal(5, game.GameManager.levelManager.listActivePart.Count);
             Assert.True(game.GameManager.levelManager.listActivePart[0].transform.position.x > firstPart);
+            PartLevelManager level = game.GameManager.levelManager;
+            Assert.InRange(game.Player.player.position.x, level.listActivePart[level.midlePart].transform.position.x, level.listActivePart[level.midlePart + 1].transform.position.x);
         }
 
         [Fact]
@@ -69,16 +71,21 @@ namespace Paradigm.Tests
             Assert.Equal(1, game.Player.currentShield);
             game.Touch(Label.TType.Obstacle);
             Assert.Equal(0, game.Player.currentShield);
+            Assert.DoesNotContain(EngineLoop.Objects, o => o.name == "Obstacle(Clone)" && o.transform.position.x < game.Player.player.position.x + 1);
             Assert.Equal(GameManager.TStateGame.Play, game.GameManager.typeStateGame);
 
             game.Touch(Label.TType.Magnet);
             Assert.True(game.Player.effectMagned.activeSelf);
             game.Place(Label.TType.Money);
-            Label soul = EngineLoop.Objects.Select(o => o.GetComponent<Label>()).Last(l => l);
-            soul.transform.position = game.Player.player.position + new Vector3(2.5f, 1, 0);
+            game.Place(Label.TType.Money);
+            Label[] souls = EngineLoop.Objects.Select(o => o.GetComponent<Label>()).Where(l => l).TakeLast(2).ToArray();
+            souls[0].transform.position = game.Player.player.position + new Vector3(2.5f, 1, 0);
+            souls[1].transform.position = game.Player.player.position + new Vector3(0, 4, 0);
             int money = game.Profile.money;
             game.Run("wait 0.5");
             Assert.Equal(money + 1, game.Profile.money);
+            Assert.False(souls[0]);
+            Assert.True(souls[1]);
 
             game.Touch(Label.TType.Running);
             Assert.Equal(PlayerController.TSkill.Running, game.Player.typeSkill);
