@@ -74,7 +74,7 @@ namespace Paradigm.Example
             dataBase.moneyObj = LabelPrefab("Soul", Label.TType.Money, true).gameObject;
             dataBase.runningObj = LabelPrefab("RunningBonus", Label.TType.Running, true).gameObject;
             dataBase.listObstance.Add(LabelPrefab("Obstacle", Label.TType.Obstacle, false));
-            foreach (Label.TType type in new[] { Label.TType.Shield, Label.TType.Magnet, Label.TType.Portal, Label.TType.Swap, Label.TType.Flappy, Label.TType.Gravity })
+            foreach (Label.TType type in new[] { Label.TType.Flappy, Label.TType.Shield, Label.TType.Gravity, Label.TType.Magnet, Label.TType.Swap, Label.TType.Portal })
             {
                 dataBase.listPoints.Add(LabelPrefab(type + "Point", type, true));
             }

@@ -13,9 +13,9 @@ namespace Paradigm
         [Header("Level")]
         public float tiltAngle;
         [Range(0f, 1f)]
-        public float chanceObstance = 0.3f;
+        public float chanceObstance = 0.25f;
         [Range(0f, 1f)]
-        public float chancePoint = 0.4f;
+        public float chancePoint = 0.5f;
         [Range(0f, 1f)]
         public float chanceRunning = 0.05f;
 
