@@ -116,8 +116,8 @@ namespace Paradigm
             else
             {
                 // Premium players get the doubled souls without an ad.
-                MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.AddMoney(valueSouls);
-                SetInfo(valueDist, valueRecordDist, valueSouls, false);
+                Globals.Instance.coreProfile.money += valueSouls;
+                SetInfo(valueDist, valueRecordDist, valueSouls * 2, false);
 
                 SetActive(doubleBonus, false);
             }

@@ -28,7 +28,8 @@ namespace Paradigm
                 {
                     case PlayerController.TSkill.Running:
                         SetActive(skillUI.gameObject, player.typeSkill == PlayerController.TSkill.Running);
-                        skillUI.SetValue(player.heightARtime, player.maxheightARtime, true);
+                        float running = skillUI.SetValue(player.heightARtime, player.maxheightARtime, true);
+                        SetString(skillUI.txtValue, Mathf.CeilToInt(running).ToString());
                         break;
                     case PlayerController.TSkill.Magned:
                         SetActive(skillUI.gameObject, player.effectMagned.activeSelf);

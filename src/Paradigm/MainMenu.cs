@@ -50,13 +50,13 @@ namespace Paradigm
                 var resS = Globals.Instance.coreWorldTime.listDataTime[listBoosters[i].inedexCould].result;
 
                 // A running active timer wins over a running cooldown, so a booster restored
-                // mid-activation resumes as Active; hours are ignored here.
-                if (resL.Minutes + resL.Seconds > 0)
+                // mid-activation resumes as Active.
+                if (resL.TotalSeconds > 0)
                 {
                     listBoosters[i].state = DataBooster.TState.Active;
                     listBoosters[i].linkUI.SwitchState(DataBooster.TState.Active);
                 }
-                else if (resS.Minutes + resS.Seconds > 0)
+                else if (resS.TotalSeconds > 0)
                 {
                     listBoosters[i].state = DataBooster.TState.Couldown;
                     listBoosters[i].linkUI.SwitchState(DataBooster.TState.Couldown);
@@ -90,7 +90,7 @@ namespace Paradigm
 
                     // The switch fires at one second left rather than zero, so the last second is
                     // never shown as 0.
-                    if (res.Minutes + res.Seconds <= 1)
+                    if (res.TotalSeconds <= 1)
                     {
                         SwitchState(cell, DataBooster.TState.Couldown);
                     }
@@ -101,7 +101,7 @@ namespace Paradigm
 
                     SetTimeString(cell.linkUI.txtTime, res.Minutes * 60 + res.Seconds);
 
-                    if (res.Minutes + res.Seconds <= 1)
+                    if (res.TotalSeconds <= 1)
                     {
                         SwitchState(cell, DataBooster.TState.Default);
                     }

@@ -88,8 +88,8 @@ namespace Paradigm
         {
             get
             {
-                // One more than the profile's shield counter, so a counter of 0 gives 1.
-                return Singleton<Globals>.Instance.coreProfile.skillShieldCounter + 1;
+                // One more than the live shield level, so a level of 0 gives 1.
+                return skillManager.GetSkill(SkillsUI.DataSkill.SkillType.ShieldCounter).curCounter + 1;
             }
         }
         /// <summary>
@@ -895,8 +895,7 @@ namespace Paradigm
         #region Skill Magned
         public void SkillMagned()
         {
-            // The guard checks typeSkill, but nothing here sets Magned.
-            if (typeSkill == TSkill.Magned)
+            if (effectMagned.activeSelf)
             {
                 return;
             }

@@ -47,12 +47,16 @@ namespace Paradigm.Tests
             Assert.Contains("[SkillRunning] off 200", game.Screen());
             Assert.Contains("SkillRunning can't be pressed", game.Run("click SkillRunning CellUpSkill"));
 
-            SkillsUI skills = new Game(game.prefs).GameManager.mainMenu.GetWindow(WindowControll.TTypeWindow.Skills).GetComponent<SkillsUI>();
+            Game again = new Game(game.prefs);
+            SkillsUI skills = again.GameManager.mainMenu.GetWindow(WindowControll.TTypeWindow.Skills).GetComponent<SkillsUI>();
             Assert.Equal(2, skills.listSkills[0].curCounter);
             skills.listSkills[0].curCounter = 5;
             Globals.Instance.coreProfile.money = 10000;
             skills.listSkills[0].Refresh();
             Assert.False(skills.listSkills[0].targetUI.buttonUp.interactable);
+
+            again.Run("click TabSkills CellWindow 1", "click SkillShieldCounter CellUpSkill");
+            Assert.Equal(2, again.Player.maxShield);
         }
 
         [Fact]
@@ -142,17 +146,22 @@ namespace Paradigm.Tests
             Game game = new Game();
             game.Profile.premium = true;
             game.host.realTime = true;
-            game.Run("click BoosterX2 Cell", "wait 3.2");
+            game.Run("click BoosterX2 Cell", "wait 3.5");
             Assert.Equal(DataBooster.TState.Couldown, game.MainMenu.listBoosters[0].state);
 
             game.Run("click BoosterRefresh Cell");
             Assert.Equal(DataBooster.TState.Default, game.MainMenu.listBoosters[0].state);
             Assert.Equal(DataBooster.TState.Active, game.MainMenu.listBoosters[2].state);
 
-            game.Run("wait 1.6");
+            game.Run("wait 2.5");
             Assert.Equal(DataBooster.TState.Couldown, game.MainMenu.listBoosters[2].state);
-            game.Run("wait 3.2");
+            game.Run("wait 3.5");
             Assert.Equal(DataBooster.TState.Default, game.MainMenu.listBoosters[2].state);
+
+            game.Run("click BoosterX2 Cell");
+            Globals.Instance.coreWorldTime.listDataTime[0].endTime = System.DateTime.Now.AddSeconds(60.5);
+            game.Run("wait 0.2");
+            Assert.Equal(DataBooster.TState.Active, game.MainMenu.listBoosters[0].state);
         }
     }
 }
