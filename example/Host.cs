@@ -95,7 +95,14 @@ namespace Paradigm.Example
                     }
                     else
                     {
-                        RewardBasedVideoAd.Showing.WatchToEnd();
+                        try
+                        {
+                            RewardBasedVideoAd.Showing.WatchToEnd();
+                        }
+                        catch (Exception e)
+                        {
+                            EngineLoop.Report(e);
+                        }
                     }
                     Play(FrameTime);
                     break;
@@ -141,7 +148,14 @@ namespace Paradigm.Example
                     MethodInfo info = behaviour.GetType().GetMethods().FirstOrDefault(m => m.Name == method && m.GetParameters().Length == count);
                     if (info != null)
                     {
-                        info.Invoke(behaviour, count == 0 ? null : new[] { Convert(argument, info.GetParameters()[0].ParameterType) });
+                        try
+                        {
+                            info.Invoke(behaviour, count == 0 ? null : new[] { Convert(argument, info.GetParameters()[0].ParameterType) });
+                        }
+                        catch (TargetInvocationException e)
+                        {
+                            EngineLoop.Report(e.InnerException ?? e);
+                        }
                         return;
                     }
                 }
@@ -150,8 +164,8 @@ namespace Paradigm.Example
         }
 
         /// <summary>
-        /// The nearest level object of that kind ahead of the player is put where the player is,
-        /// so the next physics step reports their contact.
+        /// The nearest level object of that kind ahead of the player is put where the player will be
+        /// after the next physics step, so that step reports their contact.
         /// </summary>
         public void Touch(Label.TType type)
         {
@@ -164,7 +178,7 @@ namespace Paradigm.Example
                 output.WriteLine("no " + type + " ahead");
                 return;
             }
-            label.transform.position = player.position;
+            label.transform.position = player.position + (Vector3)(player.GetComponent<Rigidbody2D>().velocity * Time.fixedDeltaTime);
             Play(0.05f);
         }
 

@@ -239,13 +239,15 @@ namespace Paradigm.Example
             menu.floorAnim = Node("Floor", root.transform).AddComponent<Animator>();
             menu.imgBr = Node("BankBorder", root.transform).AddComponent<Image>();
 
-            menu.floorToggleGroup = Node("Tabs", root.transform).AddComponent<ToggleManagerUI>();
+            menu.floorToggleGroup = Node("Tabs", menu.floorAnim.transform).AddComponent<ToggleManagerUI>();
             string[] tabs = { "TabMainMenu", "TabSkills", "TabShop", "TabSettings", "TabBank", "TabManual" };
             foreach (string tab in tabs)
             {
                 Button button = ButtonNode(tab, menu.floorToggleGroup.transform);
                 ToggleUI toggle = button.gameObject.AddComponent<ToggleUI>();
                 toggle.active = Node("Active", button.transform);
+                Text("Mark", toggle.active.transform, "chosen");
+                toggle.active.SetActive(false);
                 menu.floorToggleGroup.listToggle.Add(toggle);
             }
             menu.buttonBank = menu.floorToggleGroup.listToggle[4].GetComponent<Button>();
@@ -352,6 +354,7 @@ namespace Paradigm.Example
                 toggle.settings = window;
                 toggle.imgIcon = button.GetComponent<Image>();
                 toggle.imgIconState = Node("Off", button.transform);
+                Text("State", toggle.imgIconState.transform, "off");
                 toggle.colorEnable = Color.white;
                 toggle.colorDisable = Color.gray;
             }

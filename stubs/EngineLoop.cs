@@ -144,7 +144,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Report(Exception e)
+        /// <summary>Stand-in only (host): a script's exception is logged and kept, and the game goes on.</summary>
+        public static void Report(Exception e)
         {
             Debug.LogException(e);
             exceptions.Add(e);
