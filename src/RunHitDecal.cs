@@ -14,7 +14,7 @@ public class RunHitDecal : MonoBehaviour
             if(counter > i)
             {
                 listDecal[i].gameObject.SetActive(true); 
-                Vector2 forse = new Vector2(Random.Range(1, 2) * power, Mathf.CeilToInt(Random.Range(-1, 4))); 
+                Vector2 forse = new Vector2(Random.Range(1f, 2f) * power, Mathf.CeilToInt(Random.Range(-1, 4))); 
                 listDecal[i].AddForce(forse, ForceMode2D.Impulse);
                 listDecal[i].GetComponent<HierarhyColor>().SwithcColor(MonoBehaviourSingleton<PlayerController>.Instance.GetColor());
             } 

@@ -296,7 +296,7 @@ namespace Paradigm
             typeStateGame = TStateGame.Stop;
 
             MonoBehaviourSingleton<PlayerController>.Instance.Death();
-            MonoBehaviourSingleton<CoreAppControl>.Instance.DialogApp.GetWindow(WindowControll.TTypeWindow.End).GetComponent<EndUI>().SetInfo(distance, Globals.Instance.coreProfile.maximumDistance, sessionMoney, sessionCounterDoubleBonus >= Random.Range(2, 3));
+            MonoBehaviourSingleton<CoreAppControl>.Instance.DialogApp.GetWindow(WindowControll.TTypeWindow.End).GetComponent<EndUI>().SetInfo(distance, Globals.Instance.coreProfile.maximumDistance, sessionMoney, sessionCounterDoubleBonus >= Random.Range(2, 4));
 
             if (Mathf.CeilToInt(distance) > Globals.Instance.coreProfile.maximumDistance)
             {

@@ -109,6 +109,8 @@ namespace Paradigm
         public float maxheightARtime = 3;
         public bool runnigAllow;
         public float currentTimerMagned;
+        private Coroutine loopRunning;
+        private Coroutine loopMagned;
         private bool switchState;
         private Vector3 idlePivotCameraPosition = new Vector3(0, 0, -15); 
         private Vector3 basePivotCameraPosition = new Vector3(0, 0, -15);
@@ -669,9 +671,9 @@ namespace Paradigm
                 return;
             }
             typeSkill = TSkill.Running;
-            StartCoroutine(LoopRunning());
-            // The collider becomes a trigger while running. ResetRunning sets isTrigger back to
-            // false.
+            loopRunning = StartCoroutine(LoopRunning());
+            // The collider becomes a trigger while running. ResetRunning, or the end of the run,
+            // sets isTrigger back to false.
             player.GetComponent<CircleCollider2D>().isTrigger = true;
             CoreAppControl.Instance.CoreSound.PlayOneShot(CoreSound.TTypeSound.Running);
         }
@@ -687,8 +689,8 @@ namespace Paradigm
             bool distAllow = false;
             bool shaker = false;
             heightARtime = 0;
-            // This centering phase ends once one second of frames has built up with resultHit at
-            // or below 1. It also ends when typeSkill is no longer Running.
+            // This centering phase ends once one second of frames has built up with resultHit
+            // within 1 of 0. It also ends when typeSkill is no longer Running.
             while (!distAllow)
             {
                 yield return new WaitForEndOfFrame();
@@ -705,13 +707,13 @@ namespace Paradigm
                 // toward the midpoint. Horizontal speed is a quarter of globalPower.
                 rPlayer.velocity = new Vector2(CoreAppControl.Instance.GameManager.globalPower / 4f, levelY * 4);
                 // Тряска 
-                if(resultHit <= 1 && !shaker)
+                if(Mathf.Abs(resultHit) <= 1 && !shaker)
                 {
                     coreCamera.cameraShake.ShakeOnce(2, 8, 0.1f, 10);
                     shaker = true;
                 }
                 // Проверка истинна или нет
-                if (resultHit <= 1)
+                if (Mathf.Abs(resultHit) <= 1)
                 {
                     heightARtime += Time.deltaTime;
                     // While inside the band the player is held still, and only heightARtime
@@ -759,6 +761,7 @@ namespace Paradigm
             {
                 typeSkill = TSkill.None;
                 player.GetComponent<CircleCollider2D>().enabled = true;
+                player.GetComponent<CircleCollider2D>().isTrigger = false;
                 effectRunning.SetActive(false);
                 switch (typeGamePlay)
                 {
@@ -783,7 +786,10 @@ namespace Paradigm
         }
         public void ResetRunning()
         {
-            StopCoroutine(LoopRunning());
+            if (loopRunning != null)
+            {
+                StopCoroutine(loopRunning);
+            }
             typeSkill = TSkill.None;
             effectRunning.SetActive(false);
             player.GetComponent<CircleCollider2D>().isTrigger = false;
@@ -899,7 +905,7 @@ namespace Paradigm
             {
                 return;
             }
-            StartCoroutine(LoopMagned());
+            loopMagned = StartCoroutine(LoopMagned());
         }
         private IEnumerator LoopMagned()
         {
@@ -926,7 +932,10 @@ namespace Paradigm
         }
         private void ResetMagned()
         {
-            StopCoroutine(LoopMagned());
+            if (loopMagned != null)
+            {
+                StopCoroutine(loopMagned);
+            }
             typeSkill = TSkill.None;
             effectMagned.SetActive(false);
 

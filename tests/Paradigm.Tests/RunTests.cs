@@ -93,6 +93,27 @@ namespace Paradigm.Tests
             Assert.Equal(GameManager.TStateGame.Play, game.GameManager.typeStateGame);
             game.Run("wait 8");
             Assert.Equal(PlayerController.TSkill.None, game.Player.typeSkill);
+            Assert.False(game.Player.player.GetComponent<CircleCollider2D>().isTrigger);
+        }
+
+        [Fact]
+        public void SkillsStopWhenTheRunEndsOrAPortalComes()
+        {
+            Game game = new Game().StartRun();
+            game.Touch(Label.TType.Magnet);
+            game.Touch(Label.TType.Obstacle);
+            game.Run("click PlayButton OnPlay", "wait 2");
+            game.Touch(Label.TType.Magnet);
+            game.Run("wait 3");
+            Assert.True(game.Player.effectMagned.activeSelf);
+
+            game.Player.player.position = new Vector3(game.Player.player.position.x, 3, 0);
+            game.Run("key H", "wait 0.5");
+            Assert.InRange(game.Player.player.position.y, -0.5f, 0.5f);
+
+            game.Touch(Label.TType.Portal);
+            game.Run("wait 2");
+            Assert.False(game.Player.effectRunning.activeSelf);
         }
 
         [Fact]
@@ -168,6 +189,7 @@ namespace Paradigm.Tests
 
             game.Run("click PlayButton OnPlay", "wait 1.5");
             game.Profile.midleDistance = 0;
+            game.GameManager.sessionCounterDoubleBonus = 3;
             game.Touch(Label.TType.Money);
             game.Touch(Label.TType.Obstacle);
             game.Run("wait 3");
