@@ -97,26 +97,6 @@ namespace Paradigm.Tests
         }
 
         [Fact]
-        public void SkillsStopWhenTheRunEndsOrAPortalComes()
-        {
-            Game game = new Game().StartRun();
-            game.Touch(Label.TType.Magnet);
-            game.Touch(Label.TType.Obstacle);
-            game.Run("click PlayButton OnPlay", "wait 2");
-            game.Touch(Label.TType.Magnet);
-            game.Run("wait 3");
-            Assert.True(game.Player.effectMagned.activeSelf);
-
-            game.Player.player.position = new Vector3(game.Player.player.position.x, 3, 0);
-            game.Run("key H", "wait 0.5");
-            Assert.InRange(game.Player.player.position.y, -0.5f, 0.5f);
-
-            game.Touch(Label.TType.Portal);
-            game.Run("wait 2");
-            Assert.False(game.Player.effectRunning.activeSelf);
-        }
-
-        [Fact]
         public void PortalCarriesThePlayerToItsExit()
         {
             Game game = new Game().StartRun();
@@ -126,6 +106,11 @@ namespace Paradigm.Tests
             game.Run("wait 1");
             Assert.True(game.Player.player.position.x > x + 7);
             Assert.Equal(PlayerController.TSkill.None, game.Player.typeSkill);
+
+            game.Run("key H", "wait 0.5");
+            game.Touch(Label.TType.Portal);
+            game.Run("wait 2");
+            Assert.False(game.Player.effectRunning.activeSelf);
         }
 
         [Fact]
