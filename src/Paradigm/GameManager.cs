@@ -573,19 +573,19 @@ namespace Paradigm
         }
 
         /// <summary>
-        /// Averages the height of the active level parts. If the list is empty, chet is 0 and the
+        /// Averages the height of the active level parts. If the list is empty, count is 0 and the
         /// float division gives NaN.
         /// </summary>
         void HeightBackgroundCheck()
         {
             heightCorrect = 0f;
-            var chet = 0;
+            var count = 0;
             foreach (PartLevel obj in levelManager.listActivePart)
             {
                 heightCorrect += obj.transform.position.y;
-                chet++;
+                count++;
             }
-            heightCorrect = heightCorrect / chet;
+            heightCorrect = heightCorrect / count;
         }
 
         /// <summary>

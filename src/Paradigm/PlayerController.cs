@@ -472,16 +472,16 @@ namespace Paradigm
                 swapMovement.ResetState();
                 flappyMovement.ResetState();
                 gravityMovement.ResetState();
-                GameObject tmp = null;
+                GameObject effectDecal = null;
                 for (int i = 0; i < listType.Count; i++)
                 {
                     if (type == listType[i].type)
                     {
                         // The decal is spawned at the new mode's content and destroyed after 5
                         // seconds.
-                        tmp = Instantiate(exampleSwitchEffectDecal, listType[i].content.position, Quaternion.identity);
-                        tmp.GetComponent<HierarhyColor>().SwithcColor(GetColor(type));
-                        Destroy(tmp, 5.0f);
+                        effectDecal = Instantiate(exampleSwitchEffectDecal, listType[i].content.position, Quaternion.identity);
+                        effectDecal.GetComponent<HierarhyColor>().SwithcColor(GetColor(type));
+                        Destroy(effectDecal, 5.0f);
                     }
                     if (!start)
                     {
@@ -489,12 +489,12 @@ namespace Paradigm
                         if (type == listType[i].type)
                         {
                             listType[i].content.gameObject.SetActive(true);
-                            // tmp is non-null here because the earlier check in this same
+                            // effectDecal is non-null here because the earlier check in this same
                             // iteration instantiated it for the matching type.
-                            tmp.GetComponent<HierarhyColor>().SwithcColor(listType[i].typeColor);
+                            effectDecal.GetComponent<HierarhyColor>().SwithcColor(listType[i].typeColor);
                             // The explosion count comes from the skin list indexed by this entry's
                             // id, so the id must be a valid index there.
-                            tmp.GetComponent<RunHitDecal>().StartRunDecak(CoreAppControl.Instance.DataBase.listSkin[listType[i].id].explosionCounter);
+                            effectDecal.GetComponent<RunHitDecal>().StartRunDecak(CoreAppControl.Instance.DataBase.listSkin[listType[i].id].explosionCounter);
                         }
                         else
                         {
@@ -802,7 +802,7 @@ namespace Paradigm
         /// Скилл Портал
         /// 
         /// </summary>
-        #region Skill UdSa
+        #region Skill Portal
         public void SkillPortal(Vector3 startPortal, Vector3 endPortal, Vector2 force)
         {
             if (typeSkill == TSkill.Portal)
@@ -835,11 +835,11 @@ namespace Paradigm
             while (!startPortalAllow)
             {
                 // Расстояние
-                Vector3 Heg = startPortal - rPlayer.transform.position;
-                float Dist = Heg.magnitude;
-                Vector2 Dir = Heg / Dist;
+                Vector3 heading = startPortal - rPlayer.transform.position;
+                float distance = heading.magnitude;
+                Vector2 direction = heading / distance;
                 yield return new WaitForEndOfFrame();
-                rPlayer.velocity = Dir * speedPortal;
+                rPlayer.velocity = direction * speedPortal;
                 if(Vector2.Distance(startPortal, rPlayer.transform.position) <= 0.5f)
                 {
                     startPortalAllow = true;
