@@ -14,8 +14,7 @@ public class DataSkillUI : CoreUI
 
     public void SetState(int curCounter, int maxCounter, int newPrice)
     {
-        float test = curCounter * 100f / maxCounter / 100f;
-        imgFill.fillAmount = test;
+        imgFill.fillAmount = curCounter * 100f / maxCounter / 100f;
 
         price = newPrice;
 

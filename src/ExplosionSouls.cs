@@ -24,8 +24,8 @@ public class ExplosionSouls : MonoBehaviour
   		}
   
   		// Placed at this object's position offset by dir, then removed after delayDestroy seconds.
-  		GameObject obj       = Instantiate(exaplosionPrefab as GameObject, transform.position + dir, Quaternion.identity) as GameObject;
-  		obj.gameObject.SetActive(true);
-  		Destroy(obj.gameObject, delayDestroy);
+  		GameObject obj = Instantiate(exaplosionPrefab, transform.position + dir, Quaternion.identity);
+  		obj.SetActive(true);
+  		Destroy(obj, delayDestroy);
   	}
 }

@@ -21,15 +21,13 @@ public class GameSkillUI : CoreUI
     {
         if (invenrt)
         {
-            float _fillAmountTimer = Mathf.Abs(maxValue - curValue);
             fillAmount.fillAmount = 1 - (curValue * 100 / maxValue) / 100;
-            return _fillAmountTimer;
+            return Mathf.Abs(maxValue - curValue);
         }
         else
         {
-            float _fillAmountTimer = Mathf.Abs(maxValue - curValue);
             fillAmount.fillAmount = (curValue * 100 / maxValue) / 100;
-            return _fillAmountTimer;
+            return Mathf.Abs(maxValue - curValue);
         }
     }
 }

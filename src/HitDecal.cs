@@ -23,7 +23,7 @@ public class HitDecal : TriggerView2D
 
             if (smallExplosion)
             {
-                GameObject explode = Instantiate(smallExplosion, transform.position, Quaternion.identity) as GameObject;
+                GameObject explode = Instantiate(smallExplosion, transform.position, Quaternion.identity);
                 // The smallExplosion root must carry HierarhyColor, or this call throws.
                 explode.GetComponent<HierarhyColor>().SwithcColor(MonoBehaviourSingleton<PlayerController>.Instance.GetColor());
                 Destroy(explode, 3F);

@@ -298,10 +298,10 @@ namespace Paradigm
             MonoBehaviourSingleton<PlayerController>.Instance.Death();
             MonoBehaviourSingleton<CoreAppControl>.Instance.DialogApp.GetWindow(WindowControll.TTypeWindow.End).GetComponent<EndUI>().SetInfo(distance, Globals.Instance.coreProfile.maximumDistance, sessionMoney, sessionCounterDoubleBonus >= Random.Range(2, 4));
 
-            if (Mathf.CeilToInt(distance) > Globals.Instance.coreProfile.maximumDistance)
+            if (distance > Globals.Instance.coreProfile.maximumDistance)
             {
-                Globals.Instance.coreProfile.midleDistance = Mathf.CeilToInt(distance) / 2;
-                Globals.Instance.coreProfile.maximumDistance = Mathf.CeilToInt(distance);
+                Globals.Instance.coreProfile.midleDistance = distance / 2;
+                Globals.Instance.coreProfile.maximumDistance = distance;
 
                 CoreUI.DebugLog("New Midle Distance " + Globals.Instance.coreProfile.midleDistance);
                 CoreUI.DebugLog("New Max Distance " + Globals.Instance.coreProfile.maximumDistance);
@@ -471,9 +471,7 @@ namespace Paradigm
                 mask.sprite = target.GetComponent<SpriteRenderer>().sprite;
             }
 
-            GameObject blot = null;
-
-            blot = Instantiate(MonoBehaviourSingleton<CoreAppControl>.Instance.DataBase.exampleBlot);
+            GameObject blot = Instantiate(MonoBehaviourSingleton<CoreAppControl>.Instance.DataBase.exampleBlot);
             blot.transform.SetParent(target);
 
             blot.GetComponent<SpriteRenderer>().sprite = MonoBehaviourSingleton<CoreAppControl>.Instance.DataBase.listBlots[Random.Range(0, MonoBehaviourSingleton<CoreAppControl>.Instance.DataBase.listBlots.Count)];
@@ -481,7 +479,7 @@ namespace Paradigm
             // The blot is drawn one sorting step above the target so it stays visible.
             blot.GetComponent<SpriteRenderer>().sortingOrder = target.GetComponent<SpriteRenderer>().sortingOrder + 1;
             blot.transform.position = hitPoint;
-            blot.transform.localEulerAngles = new Vector3(0,0,0);
+            blot.transform.localEulerAngles = Vector3.zero;
             Color color = MonoBehaviourSingleton<PlayerController>.Instance.GetColor();
             color.a = 0.9f;
             blot.GetComponent<SpriteRenderer>().color = color;

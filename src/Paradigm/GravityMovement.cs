@@ -43,7 +43,7 @@ namespace Paradigm
             {
 
                 rTransform.AddForce(
-              MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.listActivePart[MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.midlePart].transform.transform.right
+              MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.listActivePart[MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.midlePart].transform.right
               * MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.globalPower, ForceMode2D.Force);
 
             }
@@ -56,7 +56,7 @@ namespace Paradigm
             Vector2 targetVelocity = rTransform.velocity;
             // Target vertical speed is the track slope plus the gravity side, scaled: on a flat
             // section (right.y 0) with direction.y 2 and powerGravity 2.5 it is 5 upward.
-            targetVelocity.y = (MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.listActivePart[MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.midlePart].transform.transform.right.y + direction.y) * powerGravity;
+            targetVelocity.y = (MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.listActivePart[MonoBehaviourSingleton<CoreAppControl>.Instance.GameManager.levelManager.midlePart].transform.right.y + direction.y) * powerGravity;
             // Moves 10% toward that target per call, so a flip eases in over several updates.
             rTransform.velocity = Vector2.Lerp(rTransform.velocity, targetVelocity, 0.1f);
 

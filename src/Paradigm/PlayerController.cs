@@ -213,7 +213,7 @@ namespace Paradigm
             {
                 // listType needs at least two entries. Index 1 supplies the Flappy content
                 // transform.
-                flappyMovement.Initialization(player, listType[1].content.transform);
+                flappyMovement.Initialization(player, listType[1].content);
             }
             if (!gravityMovement)
             {
@@ -228,7 +228,7 @@ namespace Paradigm
                 coreVisible = player.GetComponent<CoreVisible>();
             }
             // Выпилим от сюда и завязываем его на камеру 
-            player.transform.SetParent(null);
+            player.SetParent(null);
             coreCamera.rootCamera.SetParent(null);
             camera.enabled = true;
             rPlayer = player.GetComponent<Rigidbody2D>();
@@ -307,7 +307,7 @@ namespace Paradigm
             }
             if (wigControl)
             {
-                wigControl.gameObject.SetActive(false);
+                wigControl.SetActive(false);
             }
             ResetRunning();
             ResetPortal();
@@ -331,7 +331,7 @@ namespace Paradigm
                     // sizeMimick.
                     if(listType[i].sizeMimick > 0)
                     {
-                        wigControl.gameObject.SetActive(true);
+                        wigControl.SetActive(true);
                     }
                 }
                 else
@@ -500,14 +500,14 @@ namespace Paradigm
                         {
                             listType[i].content.gameObject.SetActive(false);
                         }
-                        listType[i].content.transform.localPosition = Vector3.zero;
+                        listType[i].content.localPosition = Vector3.zero;
                     }
                     else
                     {
                         // A start call, used from Home, hides the direction pivots and puts every
                         // mode's content back at its start position, all visible.
                         listType[i].contentDirPivot.gameObject.SetActive(false);
-                        listType[i].content.transform.localPosition = listType[i].startPos; 
+                        listType[i].content.localPosition = listType[i].startPos; 
                         listType[i].content.gameObject.SetActive(true);
                     }
                     if (!start)
@@ -525,23 +525,23 @@ namespace Paradigm
                                 }
                                 // The simulation is reset only when the wig was hidden, so an
                                 // active wig keeps its current state.
-                                if (!wigControl.gameObject.activeSelf)
+                                if (!wigControl.activeSelf)
                                 {
                                     if (wigControl.GetComponent<WigController>())
                                     {
                                         wigControl.GetComponent<WigController>().ResetSimulation();
                                     }
                                 }
-                                wigControl.gameObject.SetActive(true);
+                                wigControl.SetActive(true);
                             }
                             else
                             {
-                                wigControl.gameObject.SetActive(false);
+                                wigControl.SetActive(false);
                             }
                         }
                         else if(type != TGamePlay.Swap)
                         {
-                            wigControl.gameObject.SetActive(false);
+                            wigControl.SetActive(false);
                         }   
                     }
                     else
@@ -555,18 +555,18 @@ namespace Paradigm
                                 {
                                     wigControl.GetComponent<WigController>().length = listType[i].sizeMimick;
                                 }
-                                if (!wigControl.gameObject.activeSelf)
+                                if (!wigControl.activeSelf)
                                 {
                                     if (wigControl.GetComponent<WigController>())
                                     {
                                         wigControl.GetComponent<WigController>().ResetSimulation();
                                     }
                                 }
-                                wigControl.gameObject.SetActive(true);
+                                wigControl.SetActive(true);
                             }
                             else
                             {
-                                wigControl.gameObject.SetActive(false);
+                                wigControl.SetActive(false);
                             }
                         }
                     }
@@ -585,7 +585,7 @@ namespace Paradigm
                 {
                     for (int i = 0; i < listType.Count; i++)
                     {
-                        listType[i].content.transform.localPosition = Vector3.zero;
+                        listType[i].content.localPosition = Vector3.zero;
                     }
                 }
             }
@@ -626,7 +626,7 @@ namespace Paradigm
                     listType[i].sizeMimick = dataSkin.sizeMimick;
                     if (listType[i].prefab.GetComponent<Animator>())
                     {
-                        listType[i].animControll = listType[i].prefab.GetComponent<Animator>().GetComponent<Animator>();
+                        listType[i].animControll = listType[i].prefab.GetComponent<Animator>();
                     }
                     CoreUI.DebugLog("Inst new prefab", DDebug.TColor.Default);
                     // Only the first entry whose type matches the skin is replaced.

@@ -85,7 +85,7 @@ namespace Paradigm
 
             // Direction is (1/distanceHook, 1): at 2 it is (0.5, 1), and a larger value aims more
             // steeply. The range of 1 to 10 avoids a divide by zero.
-            hit = Physics2D.Raycast((Vector2)(player.position + hookOffset), Vector2.up + Vector2.right / distanceHook, 50f, Ground);
+            hit = Physics2D.Raycast(player.position + hookOffset, Vector2.up + Vector2.right / distanceHook, 50f, Ground);
             if (hit.collider)
             {
                 hookRenderer.enabled = true;
