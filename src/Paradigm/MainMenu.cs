@@ -46,17 +46,17 @@ namespace Paradigm
 
                 listBoosters[i].linkUI.adv = listBoosters[i].adv;
 
-                var resL = Globals.Instance.coreWorldTime.listDataTime[listBoosters[i].inedexActive].result;
-                var resS = Globals.Instance.coreWorldTime.listDataTime[listBoosters[i].inedexCould].result;
+                var resActive = Globals.Instance.coreWorldTime.listDataTime[listBoosters[i].inedexActive].result;
+                var resCouldown = Globals.Instance.coreWorldTime.listDataTime[listBoosters[i].inedexCould].result;
 
                 // A running active timer wins over a running cooldown, so a booster restored
                 // mid-activation resumes as Active.
-                if (resL.TotalSeconds > 0)
+                if (resActive.TotalSeconds > 0)
                 {
                     listBoosters[i].state = DataBooster.TState.Active;
                     listBoosters[i].linkUI.SwitchState(DataBooster.TState.Active);
                 }
-                else if (resS.TotalSeconds > 0)
+                else if (resCouldown.TotalSeconds > 0)
                 {
                     listBoosters[i].state = DataBooster.TState.Couldown;
                     listBoosters[i].linkUI.SwitchState(DataBooster.TState.Couldown);
