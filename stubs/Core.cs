@@ -152,12 +152,14 @@ namespace UnityEngine
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { WriteIndented = true, NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals };
         static string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Paradigm", "PlayerPrefs.json");
         static Store store;
+        static bool changed;
 
-        /// <summary>Stand-in only: the file the profile is kept in. Setting it reloads from that file on next use.</summary>
+        /// <summary>Stand-in only: the file the profile is kept in. Setting it writes what is pending and reloads from the new file on next use.</summary>
         public static string FilePath
         {
             set
             {
+                SaveChanged();
                 filePath = value;
                 store = null;
             }
@@ -200,6 +202,7 @@ namespace UnityEngine
 
         public static void Save()
         {
+            changed = false;
             try
             {
                 string full = Path.GetFullPath(filePath);
@@ -217,7 +220,16 @@ namespace UnityEngine
             Data.Ints.Remove(key);
             Data.Strings.Remove(key);
             store();
-            Save();
+            changed = true;
+        }
+
+        /// <summary>Stand-in only (engine loop): the changes of a frame are written once, at its end.</summary>
+        internal static void SaveChanged()
+        {
+            if (changed)
+            {
+                Save();
+            }
         }
     }
 }

@@ -121,6 +121,7 @@ namespace UnityEngine
                 due.ForEach(DestroyNow);
             }
             Input.EndFrame();
+            PlayerPrefs.SaveChanged();
             inFrame = false;
         }
 
